@@ -193,6 +193,7 @@ public class MainMenu : MonoBehaviour
         panel_LevelSelection.SetActive(false);
         panel_Quit.SetActive(false);
         count = 0;
+        b = 1;
     }
 
     public void Back_VehicleSelection()
@@ -203,6 +204,7 @@ public class MainMenu : MonoBehaviour
         panel_LevelSelection.SetActive(false);
         panel_Quit.SetActive(false);
         count = 0;
+        b = 1;
     }
     public void btn_VehicleSelection()
     {
@@ -230,7 +232,16 @@ public class MainMenu : MonoBehaviour
         panel_Settings.SetActive(false);
         panel_MainMenu.SetActive(true);
         count = 0;
+        b = 1;
+    }
 
+    /// <summary>
+    /// 1-5 picks the car that GamePlay places in the level.
+    /// </summary>
+    public void btn_SelectVehicle(int a)
+    {
+        ButtonSound.Play();
+        GameManager.instance.vehicleSelected = a;
     }
 
     /// <summary>
