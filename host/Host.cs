@@ -110,7 +110,7 @@ public class Host
                 break;
             default:
                 // A tap on the button wired to that public method of a script in the scene.
-                var tap = GameObject.all.SelectMany(g => g.components).OfType<MonoBehaviour>()
+                var tap = Engine.Behaviours()
                     .Select(b => (b, m: b.GetType().GetMethod(w[0], BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)))
                     .FirstOrDefault(t => t.m != null);
                 if (tap.m == null) return "unknown command: " + w[0] + "\n";
@@ -273,7 +273,7 @@ public class Host
     // As a scene file does: each public field of a script gets the scene's object of that name.
     void Wire()
     {
-        foreach (var script in GameObject.all.SelectMany(g => g.components).OfType<MonoBehaviour>())
+        foreach (var script in Engine.Behaviours())
             foreach (var field in script.GetType().GetFields())
                 if (refs.TryGetValue(field.Name, out var value) && field.FieldType.IsInstanceOfType(value)) field.SetValue(script, value);
     }

@@ -104,7 +104,7 @@ namespace UnityEngine
             pending = null;
         }
 
-        static List<MonoBehaviour> Behaviours() => GameObject.all.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
+        public static List<MonoBehaviour> Behaviours() => GameObject.all.SelectMany(g => g.components).OfType<MonoBehaviour>().ToList();
 
         // An exception is logged and the frame goes on, as in the engine.
         public static void Call(Action action)
