@@ -96,7 +96,8 @@ public class GameStates : MonoBehaviour
         // Shows the nearest whole second, e.g. 59.6 shows as 60.
         timer.text = "" + Mathf.RoundToInt(timeLeft);
 
-        if (timeLeft <= 0)
+        // Fails once: fail freezes time, so timeLeft stays at or below 0 until the scene changes.
+        if (timeLeft <= 0 && !panel_LevelFail.activeSelf)
         {
             Func_LevelFail();
         }
@@ -201,8 +202,9 @@ public class GameStates : MonoBehaviour
         buttonSound.Play();
         Time.timeScale = 1;
         panel_Loading.SetActive(true);
-        // The reloaded scene's Awake reads this incremented number to pick its time limit.
-        PlayerPrefs.SetInt("level", PlayerPrefs.GetInt("level") + 1);
+        // The reloaded scene's Awake reads this number to pick its time limit. Level 10 is followed
+        // by level 1.
+        PlayerPrefs.SetInt("level", PlayerPrefs.GetInt("level") % 10 + 1);
         SceneManager.LoadScene("Scene");
      
     }

@@ -27,6 +27,9 @@ public class GameTests
         Assert.Contains("panels panel_LevelFail\n", digest);
         Assert.Contains("timeScale 0 ", digest);
         Assert.Contains("timer: 0 |", digest);
+        Assert.Contains("AdsManager: interstitial requested", host.log);
+        Do("wait 1");
+        Assert.DoesNotContain("interstitial", host.log);
     }
 
     [Fact]
@@ -41,7 +44,11 @@ public class GameTests
     [Fact]
     public void BackKeyAfterABackButtonOpensTheQuitPanel()
     {
-        Assert.Contains("panels panel_Quit ", Do("Play", "Back_VehicleSelection", "escape"));
+        foreach (var (open, back) in new[] { ("Play", "Back_VehicleSelection"), ("Play_VehicleSelection", "Back_LevelSelection"), ("btn_Settings", "btn_Settings_Apply") })
+        {
+            Assert.Contains("panels panel_Quit ", Do(open, back, "escape"));
+            Do("btn_NO");
+        }
     }
 
     [Fact]
@@ -147,8 +154,8 @@ public class GameTests
     public void TimeLimitDependsOnTheLevel()
     {
         Assert.Contains("timer: 60 |", Level(1));
-        // Levels 2 to 10, each reached by completing the one before and tapping Next.
-        foreach (var limit in new[] { 60, 60, 60, 60, 90, 90, 90, 100, 120 })
+        // Levels 2 to 10, then level 1 again, each reached by completing the one before and tapping Next.
+        foreach (var limit in new[] { 60, 60, 60, 60, 90, 90, 90, 100, 120, 60 })
             Assert.Contains("timer: " + limit + " |", Do("enter Destination", "wait 4", "Func_Next", "wait 0.02"));
     }
 
