@@ -27,11 +27,11 @@ public class MainMenu : MonoBehaviour
     public Slider Slider_Sound;
 
     /// <summary>
-    /// count and b together track where the menu is. (0, 1) means the main menu and (1, 0) means a
-    /// subpanel. Escape acts only in these two states.
+    /// inSubpanel and inMainMenu together track where the menu is. (0, 1) means the main menu and
+    /// (1, 0) means a subpanel. Escape acts only in these two states.
     /// </summary>
-    int count = new int();
-    int b = 1;
+    int inSubpanel;
+    int inMainMenu = 1;
 
     float AdTimer = 31;
 
@@ -59,7 +59,7 @@ public class MainMenu : MonoBehaviour
         {
             ButtonSound.Play();
             // From the main menu, the back key opens the quit confirmation.
-            if (count == 0 && b == 1)
+            if (inSubpanel == 0 && inMainMenu == 1)
             {
                 Debug.Log("main menu back");
                 panel_MainMenu.SetActive(false);
@@ -71,7 +71,7 @@ public class MainMenu : MonoBehaviour
 
             // From any subpanel, the back key returns to the main menu and restores the main menu
             // state.
-            if (count == 1 && b == 0)
+            if (inSubpanel == 1 && inMainMenu == 0)
             {
                 Debug.Log("settings/vehicle/levels back");
                 panel_MainMenu.SetActive(true);
@@ -80,8 +80,8 @@ public class MainMenu : MonoBehaviour
                 panel_Quit.SetActive(false);
                 panel_Settings.SetActive(false);
 
-                b = 1;
-                count = 0;
+                inMainMenu = 1;
+                inSubpanel = 0;
             }
         }
         func_AdChange();
@@ -170,8 +170,8 @@ public class MainMenu : MonoBehaviour
         panel_VehicleSelection.SetActive(true);
         panel_Quit.SetActive(false);
         panel_LevelSelection.SetActive(false);
-        count = 1;
-        b = 0;
+        inSubpanel = 1;
+        inMainMenu = 0;
     }
     
     public void Play_VehicleSelection()
@@ -181,8 +181,8 @@ public class MainMenu : MonoBehaviour
         panel_VehicleSelection.SetActive(false);
         panel_Quit.SetActive(false);
         panel_LevelSelection.SetActive(true);
-        count = 1;
-        b = 0;
+        inSubpanel = 1;
+        inMainMenu = 0;
     }
 
     public void Back_LevelSelection()
@@ -192,8 +192,8 @@ public class MainMenu : MonoBehaviour
         panel_VehicleSelection.SetActive(false);
         panel_LevelSelection.SetActive(false);
         panel_Quit.SetActive(false);
-        count = 0;
-        b = 1;
+        inSubpanel = 0;
+        inMainMenu = 1;
     }
 
     public void Back_VehicleSelection()
@@ -203,8 +203,8 @@ public class MainMenu : MonoBehaviour
         panel_VehicleSelection.SetActive(false);
         panel_LevelSelection.SetActive(false);
         panel_Quit.SetActive(false);
-        count = 0;
-        b = 1;
+        inSubpanel = 0;
+        inMainMenu = 1;
     }
     public void btn_VehicleSelection()
     {
@@ -213,8 +213,8 @@ public class MainMenu : MonoBehaviour
         panel_VehicleSelection.SetActive(true);
         panel_LevelSelection.SetActive(false);
         panel_Quit.SetActive(false);
-        count = 1;
-        b = 0;
+        inSubpanel = 1;
+        inMainMenu = 0;
     }
 
     public void btn_Settings()
@@ -222,8 +222,8 @@ public class MainMenu : MonoBehaviour
         ButtonSound.Play();
         panel_Settings.SetActive(true);
         panel_MainMenu.SetActive(false);
-        count = 1;
-        b = 0;
+        inSubpanel = 1;
+        inMainMenu = 0;
     }
 
     public void btn_Settings_Apply()
@@ -231,8 +231,8 @@ public class MainMenu : MonoBehaviour
         ButtonSound.Play();
         panel_Settings.SetActive(false);
         panel_MainMenu.SetActive(true);
-        count = 0;
-        b = 1;
+        inSubpanel = 0;
+        inMainMenu = 1;
     }
 
     /// <summary>
@@ -279,7 +279,7 @@ public class MainMenu : MonoBehaviour
     }
 
     /// <summary>
-    /// Leaves count and b as they were, which is still the main menu state.
+    /// Leaves inSubpanel and inMainMenu as they were, which is still the main menu state.
     /// </summary>
     public void btn_NO()
     {
