@@ -140,31 +140,31 @@ public class GameStates : MonoBehaviour
     /// <summary>
     /// Banner index 1–6 picks a store page to open. Any other value opens nothing.
     /// </summary>
-    public void Func_GameAd(int a)
+    public void Func_GameAd(int banner)
     {
-        if(a == 1)
+        if(banner == 1)
         {
             Application.OpenURL("https://play.google.com/store/apps/details?id=com.valvadex.crime.city.police.car.driving.carchase");
             
         }
-        if (a == 2)
+        if (banner == 2)
         {
             Application.OpenURL("https://play.google.com/store/apps/details?id=com.valvadex.snow.bike.racing.games");
         }
-        if (a == 3)
+        if (banner == 3)
         {
             Application.OpenURL("https://play.google.com/store/apps/details?id=com.valvadex.shooting.street.hourse.archer.run");
         }
-        if (a == 4)
+        if (banner == 4)
         {
             Application.OpenURL("https://play.google.com/store/apps/details?id=com.valvadex.snow.bike.racing.games");
             
         }
-        if (a == 5)
+        if (banner == 5)
         {
             Application.OpenURL("https://play.google.com/store/apps/details?id=com.valvadex.crime.city.police.car.driving.carchase");
         }
-        if (a == 6)
+        if (banner == 6)
         {
             Application.OpenURL("https://play.google.com/store/apps/details?id=com.valvadex.shooting.street.hourse.archer.run");
         }

@@ -87,16 +87,16 @@ public class LevelSelection : MonoBehaviour
 
     }
     /// <summary>
-    /// a is the level number GameStates reads from "level" in Awake.
+    /// level is the number GameStates reads from "level" in Awake.
     /// </summary>
-    public void Func_LoadLevel(int a)
+    public void Func_LoadLevel(int level)
     {
         buttonSound.Play();
         panel_LevelSelection.SetActive(false);
         Panel_loading.SetActive(true);
-        for (int i = 0; i <= a; i++)
+        for (int i = 0; i <= level; i++)
         {
-            PlayerPrefs.SetInt("level", a);
+            PlayerPrefs.SetInt("level", level);
         }
 
         SceneManager.LoadScene("Scene");

@@ -238,29 +238,29 @@ public class MainMenu : MonoBehaviour
     /// <summary>
     /// 1-5 picks the car that GamePlay places in the level.
     /// </summary>
-    public void btn_SelectVehicle(int a)
+    public void btn_SelectVehicle(int vehicle)
     {
         ButtonSound.Play();
-        GameManager.instance.vehicleSelected = a;
+        GameManager.instance.vehicleSelected = vehicle;
     }
 
     /// <summary>
     /// 1 selects buttons, 2 a wheel, 3 tilt. Other values keep the current steering but still play
     /// the click.
     /// </summary>
-    public void btn_SelectControls(int a)
+    public void btn_SelectControls(int controls)
     {
-        if(a == 1)
+        if(controls == 1)
         {
             RCC_Settings.Instance.useAccelerometerForSteering = false;
             RCC_Settings.Instance.useSteeringWheelForSteering = false;
         }
-        if (a == 2)
+        if (controls == 2)
         {
             RCC_Settings.Instance.useAccelerometerForSteering = false;
             RCC_Settings.Instance.useSteeringWheelForSteering = true;
         }
-        if (a == 3)
+        if (controls == 3)
         {
             RCC_Settings.Instance.useAccelerometerForSteering = true;
             RCC_Settings.Instance.useSteeringWheelForSteering = false;
@@ -313,19 +313,19 @@ public class MainMenu : MonoBehaviour
     /// <summary>
     /// Only 1–3 open a page.
     /// </summary>
-    public void Func_GameAd(int a)
+    public void Func_GameAd(int banner)
     {
         ButtonSound.Play();
-        if (a == 1)
+        if (banner == 1)
         {
             Application.OpenURL("https://play.google.com/store/apps/details?id=com.valvadex.snow.bike.racing.games");
 
         }
-        if (a == 2)
+        if (banner == 2)
         {
             Application.OpenURL("https://play.google.com/store/apps/details?id=com.valvadex.crime.city.police.car.driving.carchase");
         }
-        if (a == 3)
+        if (banner == 3)
         {
             Application.OpenURL("https://play.google.com/store/apps/details?id=com.valvadex.shooting.street.hourse.archer.run");
         }

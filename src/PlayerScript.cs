@@ -76,11 +76,11 @@ public class PlayerScript : MonoBehaviour
 
     float calculateDistance()
     {
-       float a = GameObject.Find("RCCCanvas").GetComponent<RCC_DashboardInputs>().KMH;
+       float kmh = GameObject.Find("RCCCanvas").GetComponent<RCC_DashboardInputs>().KMH;
        
        // Current speed times total elapsed time, divided by 10. Example: 60 km/h after 30 s gives
        // 180.
-       distance = ((a) * timePassed) / 10;
+       distance = (kmh * timePassed) / 10;
 
        return distance;
     }   
