@@ -23,9 +23,9 @@ public class PlayerScript : MonoBehaviour
     public Text LFcurrentLevel;
     public Text GPcurrentLevel;
 
-    int count = new int();
-    int coinCount = new int();
-    int cashCount = new int();
+    int checkpointCount;
+    int coinCount;
+    int cashCount;
     public bool IsWin;
 
 
@@ -34,9 +34,9 @@ public class PlayerScript : MonoBehaviour
     public Text cashText;
     public AudioSource coin;
 
-    float timePassed = new float();
-    float distance = new float();
-    float distance_levelComplete = new float();
+    float timePassed;
+    float distance;
+    float distance_levelComplete;
     int a = 1;
 
     /// <summary>
@@ -109,7 +109,7 @@ public class PlayerScript : MonoBehaviour
     {
         if (col.gameObject.tag == "CheckPoint")
         {
-            count++;
+            checkpointCount++;
             col.gameObject.SetActive(false);
         }
 
